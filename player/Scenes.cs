@@ -273,7 +273,7 @@ public static class Scenes
                 classic.objectTypes = Costs((n, c) => new GameLogicClassic.objectCost { name = n, cost = c }, -1, names);
                 classic.frozenOverlay = frozenOverlay;
                 classic.frozenedTime = 3; classic.lifesInClassic = 3; classic.countdownDelay = 3;
-                classic.comboMinSlicesNum = 3; classic.comboThresholdTime = 1.5f; classic.comboCost = 5;
+                classic.comboMinSlicesNum = 3; classic.comboThresholdTime = 0.3f; classic.comboCost = 5;
                 classic.comboSound = combo; classic.startSound = start; classic.swoshSound = swosh; classic.gameOverSound = gameOver;
                 classic.comboText = comboText; classic.gameOverText = gameOverText; classic.additionalText = additionalText;
                 classic.uiscript = ui; classic.generator = generator;
@@ -285,7 +285,7 @@ public static class Scenes
                 timed.objectTypes = Costs((n, c) => new GameLogicTimed.objectCost { name = n, cost = c }, -5, names);
                 timed.frozenOverlay = frozenOverlay;
                 timed.frozenedTime = 3; timed.timerValue = 60; timed.countdownDelay = 3;
-                timed.comboMinSlicesNum = 3; timed.comboThresholdTime = 1.5f; timed.comboCost = 5;
+                timed.comboMinSlicesNum = 3; timed.comboThresholdTime = 0.3f; timed.comboCost = 5;
                 timed.comboSound = combo; timed.startSound = start; timed.swoshSound = swosh; timed.gameOverSound = gameOver;
                 timed.comboText = comboText; timed.gameOverText = gameOverText; timed.additionalText = additionalText;
                 timed.uiscript = ui; timed.generator = generator;
@@ -296,7 +296,7 @@ public static class Scenes
                 arcade.gameTypes = GameLogicArcade.GameTypes.Arcade;
                 arcade.objectTypes = Costs((n, c) => new GameLogicArcade.objectCost { name = n, cost = c }, -10, names);
                 arcade.burstTime = 5; arcade.timerValue = 60; arcade.countdownDelay = 3;
-                arcade.comboMinSlicesNum = 3; arcade.comboThresholdTime = 1.5f; arcade.comboCost = 5;
+                arcade.comboMinSlicesNum = 3; arcade.comboThresholdTime = 0.3f; arcade.comboCost = 5;
                 arcade.comboSound = combo; arcade.startSound = start; arcade.swoshSound = swosh; arcade.gameOverSound = gameOver;
                 arcade.comboText = comboText; arcade.gameOverText = gameOverText; arcade.additionalText = additionalText;
                 arcade.uiscript = ui; arcade.generator = generator;
@@ -330,7 +330,7 @@ public static class Scenes
                 pipeline.gameType = GameLogicPipeline.GameTypes.Pipeline;
                 pipeline.objectsTypes = Costs((n, c) => new GameLogicPipeline.objectCost { name = n, cost = c }, 0, names);
                 pipeline.countDownDelay = 3; pipeline.gameOverDelay = 3;
-                pipeline.comboMinSlicesNum = 3; pipeline.comboTresholdTime = 2; pipeline.comboCost = 5;
+                pipeline.comboMinSlicesNum = 3; pipeline.comboTresholdTime = 1; pipeline.comboCost = 5;
                 pipeline.comboSound = combo; pipeline.startSound = start; pipeline.swoshSound = swosh; pipeline.gameOverSound = gameOver;
                 pipeline.comboText = comboText; pipeline.gameOverText = gameOverText; pipeline.additionalText = additionalText;
                 pipeline.generateIcons = icons; pipeline.generatorPipeline = pipelineGenerator; pipeline.uiscript = ui;
