@@ -22,15 +22,17 @@ public class PlayTests
         using var game = new Game();
         game.StartMode("Classic");
         Assert.Equal("3", game.Text("Message"));
-        Assert.Equal("2", game.Run("wait 1") == "" ? game.Text("Message") : null);
+        game.Run("wait 1");
+        Assert.Equal("2", game.Text("Message"));
         game.Run("wait 1");
         Assert.Equal("1", game.Text("Message"));
         Assert.Contains("sound: start", game.Run("wait 1"));
         Assert.Equal("GO!", game.Text("Message"));
 
-        var target = game.Objects();
-        for (int i = 0; i < 100 && !target.Any(o => o.name.StartsWith("slice_object") && o.y > 200 && o.y < 800); i++) target = game.Run("wait 0.1") == "" ? game.Objects() : game.Objects();
-        var (name, x, y) = target.First(o => o.name.StartsWith("slice_object") && o.y > 200 && o.y < 800);
+        bool Sliceable((string name, float x, float y) o) => o.name.StartsWith("slice_object") && o.y > 200 && o.y < 800;
+        var inView = game.Objects();
+        for (int i = 0; i < 100 && !inView.Any(Sliceable); i++, inView = game.Objects()) game.Run("wait 0.1");
+        var (name, x, y) = inView.First(Sliceable);
         Assert.Contains("sound: slice", game.Run($"swipe {x - 30} {y - 30} {x + 30} {y + 30}"));
         var score = name.Last().ToString();
         Assert.Equal(score, game.Text("Score"));
