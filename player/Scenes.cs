@@ -264,54 +264,52 @@ public static class Scenes
         Button("Yes", ui.quitPanel, ui.OnHomeButtonClicked);
         Button("No", ui.quitPanel, ui.OnQuitButtonNoClicked);
 
-        UnityAction addScore;
-        switch (mode)
+        // The five game logic scripts share these inspector fields by name.
+        dynamic logic = mode switch
         {
-            case 1:
-                var classic = camera.AddComponent<GameLogicClassic>();
+            1 => camera.AddComponent<GameLogicClassic>(),
+            2 => camera.AddComponent<GameLogicTimed>(),
+            3 => camera.AddComponent<GameLogicArcade>(),
+            4 => camera.AddComponent<GameLogicOneCut>(),
+            _ => camera.AddComponent<GameLogicPipeline>(),
+        };
+        logic.comboSound = combo; logic.startSound = start; logic.swoshSound = swosh; logic.gameOverSound = gameOver;
+        logic.comboText = comboText; logic.gameOverText = gameOverText; logic.additionalText = additionalText;
+        logic.uiscript = ui;
+        if (throwsAll)
+        {
+            logic.generator = generator;
+            logic.countdownDelay = 3;
+            logic.comboMinSlicesNum = 3; logic.comboThresholdTime = 0.3f; logic.comboCost = 5;
+        }
+        if (mode >= 2 && mode <= 3) logic.timerValue = 60f;
+        if (mode <= 2)
+        {
+            logic.frozenOverlay = frozenOverlay;
+            logic.frozenedTime = 3f;
+        }
+        switch (logic)
+        {
+            case GameLogicClassic classic:
                 classic.gameTypes = GameLogicClassic.GameTypes.Classic;
                 classic.objectTypes = Costs((n, c) => new GameLogicClassic.objectCost { name = n, cost = c }, -1, names);
-                classic.frozenOverlay = frozenOverlay;
-                classic.frozenedTime = 3; classic.lifesInClassic = 3; classic.countdownDelay = 3;
-                classic.comboMinSlicesNum = 3; classic.comboThresholdTime = 0.3f; classic.comboCost = 5;
-                classic.comboSound = combo; classic.startSound = start; classic.swoshSound = swosh; classic.gameOverSound = gameOver;
-                classic.comboText = comboText; classic.gameOverText = gameOverText; classic.additionalText = additionalText;
-                classic.uiscript = ui; classic.generator = generator;
-                addScore = classic.AddScore;
+                classic.lifesInClassic = 3;
                 break;
-            case 2:
-                var timed = camera.AddComponent<GameLogicTimed>();
+            case GameLogicTimed timed:
                 timed.gameTypes = GameLogicTimed.GameTypes.TimeAttack;
                 timed.objectTypes = Costs((n, c) => new GameLogicTimed.objectCost { name = n, cost = c }, -5, names);
-                timed.frozenOverlay = frozenOverlay;
-                timed.frozenedTime = 3; timed.timerValue = 60; timed.countdownDelay = 3;
-                timed.comboMinSlicesNum = 3; timed.comboThresholdTime = 0.3f; timed.comboCost = 5;
-                timed.comboSound = combo; timed.startSound = start; timed.swoshSound = swosh; timed.gameOverSound = gameOver;
-                timed.comboText = comboText; timed.gameOverText = gameOverText; timed.additionalText = additionalText;
-                timed.uiscript = ui; timed.generator = generator;
-                addScore = timed.AddScore;
                 break;
-            case 3:
-                var arcade = camera.AddComponent<GameLogicArcade>();
+            case GameLogicArcade arcade:
                 arcade.gameTypes = GameLogicArcade.GameTypes.Arcade;
                 arcade.objectTypes = Costs((n, c) => new GameLogicArcade.objectCost { name = n, cost = c }, -10, names);
-                arcade.burstTime = 5; arcade.timerValue = 60; arcade.countdownDelay = 3;
-                arcade.comboMinSlicesNum = 3; arcade.comboThresholdTime = 0.3f; arcade.comboCost = 5;
-                arcade.comboSound = combo; arcade.startSound = start; arcade.swoshSound = swosh; arcade.gameOverSound = gameOver;
-                arcade.comboText = comboText; arcade.gameOverText = gameOverText; arcade.additionalText = additionalText;
-                arcade.uiscript = ui; arcade.generator = generator;
-                addScore = arcade.AddScore;
+                arcade.burstTime = 5;
                 break;
-            case 4:
-                var oneCut = camera.AddComponent<GameLogicOneCut>();
+            case GameLogicOneCut oneCut:
                 oneCut.gameType = GameLogicOneCut.GameTypes.OneCut;
                 oneCut.timer = 60; oneCut.countDownDelay = 3;
-                oneCut.comboSound = combo; oneCut.startSound = start; oneCut.swoshSound = swosh; oneCut.gameOverSound = gameOver;
-                oneCut.comboText = comboText; oneCut.gameOverText = gameOverText; oneCut.additionalText = additionalText;
-                oneCut.uiscript = ui; oneCut.generator = oneCutGenerator;
-                addScore = oneCut.AddScore;
+                oneCut.generator = oneCutGenerator;
                 break;
-            default:
+            case GameLogicPipeline pipeline:
                 // The icon strip: child 0 the wall, child 1 the template icon with its image.
                 var strip = Node("IconStrip", canvas, typeof(RectTransform));
                 strip.transform.position = new Vector3(0, 900, 0);
@@ -323,20 +321,15 @@ public static class Scenes
                 template.GetComponent<RectTransform>().sizeDelta = new Vector2(50, 50);
                 template.GetComponent<IconMovement>().enabled = false;
                 Node("IconImage", template, typeof(Image));
-                var icons = strip.AddComponent<GenerateIcons>();
-                icons.icons = sprites;
-
-                var pipeline = camera.AddComponent<GameLogicPipeline>();
+                pipeline.generateIcons = strip.AddComponent<GenerateIcons>();
+                pipeline.generateIcons.icons = sprites;
+                pipeline.generatorPipeline = pipelineGenerator;
                 pipeline.gameType = GameLogicPipeline.GameTypes.Pipeline;
                 pipeline.objectsTypes = Costs((n, c) => new GameLogicPipeline.objectCost { name = n, cost = c }, 0, names);
                 pipeline.countDownDelay = 3; pipeline.gameOverDelay = 3;
                 pipeline.comboMinSlicesNum = 3; pipeline.comboTresholdTime = 1; pipeline.comboCost = 5;
-                pipeline.comboSound = combo; pipeline.startSound = start; pipeline.swoshSound = swosh; pipeline.gameOverSound = gameOver;
-                pipeline.comboText = comboText; pipeline.gameOverText = gameOverText; pipeline.additionalText = additionalText;
-                pipeline.generateIcons = icons; pipeline.generatorPipeline = pipelineGenerator; pipeline.uiscript = ui;
-                addScore = pipeline.AddScore;
                 break;
         }
-        Button("AddScore", ui.input.gameObject, addScore);
+        Button("AddScore", ui.input.gameObject, () => logic.AddScore());
     }
 }

@@ -76,7 +76,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void FallenObjectsCostLivesButBombsAndFreezesDoNotAndABombEndsTheGame()
+    public void FallenObjectsCostLivesFreezeSlowsTimeAndABombEndsTheGame()
     {
         using var game = Quiet("Classic");
         game.Throw("bomb", -1, 0);
@@ -86,11 +86,16 @@ public class PlayTests
         Assert.Contains("image Skull1: skull", game.Screen());
         Assert.DoesNotContain("image Skull2: skull", game.Screen());
 
+        game.Slice(game.Throw("object_freeze"));
+        Assert.Equal(0.5f, Time.timeScale);
+        Assert.Contains("image FrozenOverlay: none", game.Screen());
         game.Slice(game.Throw("bomb"));
-        game.Run("wait 1.2");
+        game.Run("wait 2.2");
         var screen = game.Screen();
         Assert.Contains("button Restart", screen);
         Assert.DoesNotContain(screen, l => l.StartsWith("input"));
+        game.Run("key Escape", "wait 0.02");
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]

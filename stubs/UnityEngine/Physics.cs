@@ -42,13 +42,11 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public float distance;
-        public Vector3 point;
     }
 
     public static class Physics
     {
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
 
         static List<BoxCollider> Boxes()
@@ -78,9 +76,9 @@ namespace UnityEngine
                     far = System.Math.Min(far, System.Math.Max(t1, t2));
                     miss = near > far;
                 }
-                if (miss || near > best || hitInfo.collider != null && near == best) continue;
+                if (miss || hitInfo.collider != null && near >= best) continue;
                 best = near;
-                hitInfo = new RaycastHit { collider = box, distance = near, point = ray.origin + ray.direction * near };
+                hitInfo = new RaycastHit { collider = box };
             }
             return hitInfo.collider != null;
         }
