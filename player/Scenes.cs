@@ -161,7 +161,6 @@ public static class Scenes
         prefab.GetComponent<ConstantForce>().force = new Vector3(0, 15, 0);
         var sliced = prefab.GetComponent<SlicedObject>();
         sliced.sliceSound = Clip(name == "bomb" ? "explosion" : "slice");
-        sliced.slicingForce = new Vector3(0, 30, 0);
         for (int i = 1; i <= 2; i++) Node(name + "_piece" + i, prefab, typeof(Rigidbody));
         return Hidden(prefab);
     }
