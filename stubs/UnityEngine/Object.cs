@@ -195,6 +195,6 @@ namespace UnityEngine
             get => localPosition;
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
-        public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect { width = sizeDelta.x };
     }
 }

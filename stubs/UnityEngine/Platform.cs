@@ -17,7 +17,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Moved }
 
     public enum KeyCode { None, Escape, S }
 
