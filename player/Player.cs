@@ -37,12 +37,13 @@ public class Player
         var rest = words.Length > 1 ? words[1] : "";
         switch (words[0])
         {
-            case "wait": Wait(float.Parse(rest)); break;
-            case "swipe": Swipe(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(float.Parse).ToArray()); break;
-            case "key":
-                Input.key = Enum.Parse<KeyCode>(rest);
+            case "wait" when float.TryParse(rest, out var seconds): Wait(seconds); break;
+            case "swipe" when Points(rest) is float[] points: Swipe(points); break;
+            case "key" when Enum.TryParse<KeyCode>(rest, out var key):
+                Input.key = key;
                 Frame();
                 break;
+            case "wait": case "swipe": case "key": Console.WriteLine("cannot read: " + line.Trim()); break;
             case "click": Click(rest); break;
             case "type":
                 var field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault();
@@ -63,16 +64,28 @@ public class Player
         for (int i = (int)Math.Round(seconds / Engine.FrameTime); i > 0 && !Ended; i--) Frame();
     }
 
-    // A drag over a few frames, each a Moved touch, then the finger lifts.
+    // X Y pairs, at least two; null when the text is not that.
+    static float[] Points(string text)
+    {
+        var p = text.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(w => float.TryParse(w, out var v) ? v : float.NaN).ToArray();
+        return p.Length >= 4 && p.Length % 2 == 0 && !p.Any(float.IsNaN) ? p : null;
+    }
+
+    // One stroke along the path through the points: each leg is dragged over a few frames, each a
+    // Moved touch, the leg's end point its last sample; then the finger lifts once.
     void Swipe(float[] p)
     {
-        int steps = Math.Max(3, (int)Math.Ceiling(Math.Sqrt((p[2] - p[0]) * (p[2] - p[0]) + (p[3] - p[1]) * (p[3] - p[1])) / 20));
-        var delta = new Vector2((p[2] - p[0]) / steps, (p[3] - p[1]) / steps);
-        for (int k = 1; k <= steps; k++)
+        for (int i = 2; i < p.Length; i += 2)
         {
-            Input.touch = new Touch { phase = TouchPhase.Moved, deltaPosition = delta };
-            Input.mouse = new Vector3(p[0] + delta.x * k, p[1] + delta.y * k, 0);
-            Frame();
+            float x = p[i - 2], y = p[i - 1], dx = p[i] - x, dy = p[i + 1] - y;
+            int steps = Math.Max(3, (int)Math.Ceiling(Math.Sqrt(dx * dx + dy * dy) / 20));
+            var delta = new Vector2(dx / steps, dy / steps);
+            for (int k = 1; k <= steps; k++)
+            {
+                Input.touch = new Touch { phase = TouchPhase.Moved, deltaPosition = delta };
+                Input.mouse = new Vector3(x + delta.x * k, y + delta.y * k, 0);
+                Frame();
+            }
         }
         Input.mouseUp = true;
         Frame();

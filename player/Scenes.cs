@@ -154,10 +154,12 @@ public static class Scenes
         Button("No", menu.exitPanel, menu.OnNoButtonPressedExit);
     }
 
-    // A sliceable object as the pools copy it: body, box, upward force, mesh, and two pieces.
-    static GameObject Prefab(string name)
+    // A sliceable object as the pools copy it: body, box of the given width, upward force, mesh,
+    // and two pieces.
+    static GameObject Prefab(string name, float width)
     {
         var prefab = new GameObject(name, typeof(Rigidbody), typeof(BoxCollider), typeof(ConstantForce), typeof(MeshRenderer), typeof(SlicedObject));
+        prefab.GetComponent<BoxCollider>().size = new Vector3(width, 1, 1);
         prefab.GetComponent<ConstantForce>().force = new Vector3(0, 15, 0);
         var sliced = prefab.GetComponent<SlicedObject>();
         sliced.sliceSound = Clip(name == "bomb" ? "explosion" : "slice");
@@ -173,6 +175,8 @@ public static class Scenes
         bool throwsAll = mode <= 3;
         var names = throwsAll ? Candies.Concat(new[] { "bomb", "object_freeze" }).ToArray() : Candies;
         var sprites = Candies.Select(Art).ToArray();
+        // Cut Correct throws a row 0.2 apart, so its boxes are narrower than that step.
+        float width = mode == 4 ? 0.18f : 1;
         var click = Clip("click");
         AudioClip combo = Clip("combo"), start = Clip("start"), swosh = Clip("swosh"), gameOver = Clip("gameover");
 
@@ -180,7 +184,7 @@ public static class Scenes
         var generatorObject = Node("Generator", null);
         generatorObject.transform.position = new Vector3(0, -6, 0);
         var pool = generatorObject.AddComponent<PoolManager>();
-        pool.PreloadObjects = names.Select(n => new PoolManager.PoolingObjects { customName = "", objectPrefab = Prefab(n), addAutoPoolScript = true, quantity = 3 }).ToArray();
+        pool.PreloadObjects = names.Select(n => new PoolManager.PoolingObjects { customName = "", objectPrefab = Prefab(n, width), addAutoPoolScript = true, quantity = 3 }).ToArray();
         var torque = new Vector3(0, 0, 1);
         Generator generator = null;
         GeneratorOneCut oneCutGenerator = null;

@@ -30,6 +30,15 @@ public class MenuTests
     }
 
     [Fact]
+    public void ALineThePlayerCannotReadIsAnsweredAndTheRunGoesOn()
+    {
+        using var game = new Game();
+        Assert.Equal("cannot read: wait x\ncannot read: swipe 1 2\ncannot read: key Enter\nunknown command: jump\n", game.Run("wait x", "swipe 1 2", "key Enter", "jump"));
+        game.Run("wait 6.1");
+        Assert.Contains("button Start", game.Screen());
+    }
+
+    [Fact]
     public void StartKeepsTheScreenAwakeAndSendsTheNotification()
     {
         using var game = new Game();

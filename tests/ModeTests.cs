@@ -45,33 +45,52 @@ public class ModeTests
         Assert.Empty(game.Errors);
     }
 
+    // One stroke that cuts the combo's names in order from the row as shown, once it nears the
+    // top of its flight: it slides level between objects, as a drag that keeps y slices nothing,
+    // and cuts each with a short diagonal.
+    static string CutInOrder(Game game, string[] combo)
+    {
+        var row = game.Objects();
+        for (int i = 0; i < 400 && (row.Count == 0 || row[0].y < 780); i++, row = game.Objects()) game.Run("wait 0.02");
+        float x = 0, y = 824;
+        var path = new System.Collections.Generic.List<float>();
+        foreach (var name in combo)
+        {
+            var next = row.Where(o => o.name == name).OrderBy(o => System.Math.Abs(o.x - x)).First();
+            row.Remove(next);
+            path.AddRange(new[] { next.x + (next.x > x ? -6 : 6), y, next.x, y += y > 827 ? -6 : 6 });
+            x = next.x;
+        }
+        return "swipe " + string.Join(" ", path);
+    }
+
     [Fact]
     public void AWrongStrokeThrowsTheSameObjectsAgainAndAClearedStageRestoresTheTimer()
     {
         using var game = new Game();
         game.StartMode("CutCorrect");
-        var generator = Object.FindObjectsOfType<GeneratorOneCut>()[0];
         game.Run("wait 4.2");
         var combo = Icons(game);
         var wrong = InView(game, n => n != combo[0]);
+        var thrown = game.Objects().Select(o => o.name).OrderBy(n => n).ToArray();
         game.Run(Swipe(wrong));
         Assert.Equal("Wrong Combo", game.Text("Message"));
-        var thrown = generator.candyName.Take(2).ToArray();
         game.Run("wait 4.5");
-        Assert.Equal(thrown, generator.candyName.Take(2));
         Assert.Equal("STAGE 1.1", game.Text("Score"));
-        Assert.Equal(thrown.OrderBy(n => n), game.Objects().Select(o => o.name).OrderBy(n => n));
+        Assert.Equal(thrown, game.Objects().Select(o => o.name).OrderBy(n => n));
 
-        // Each level cleared as the game logic marks it, until the stage is done.
+        // The stage played: each level's combo cut in one stroke, until stage 2 begins.
         int timer = int.Parse(game.Text("Timer"));
-        for (int level = 2; level <= 6; level++)
+        for (int level = 1; level <= 5; level++)
         {
-            generator.SetOneCutIndicator(true);
-            game.Run("wait 4.1");
+            Assert.Equal("STAGE 1." + level, game.Text("Score"));
+            game.Run(CutInOrder(game, Icons(game)));
+            for (int i = 0; i < 100 && game.Text("Score") == "STAGE 1." + level; i++) game.Run("wait 0.1");
         }
-        Assert.Equal(2, generator.GetStageNumber());
-        Assert.InRange(int.Parse(game.Text("Timer")), timer + 1, 60);
+        game.Run("wait 1.1");
         Assert.Equal("STAGE 2.1", game.Text("Score"));
+        Assert.InRange(int.Parse(game.Text("Timer")), timer + 1, 60);
+        Assert.Empty(game.Errors);
     }
 
     [Fact]
