@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1f;
         internal Vector3 force, torque;
 
         public void AddForce(Vector3 force) => this.force += force;
@@ -25,12 +23,11 @@ namespace UnityEngine
 
     public sealed class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
         public bool isTrigger;
 
-        internal Vector3 Min => transform.position + center - size / 2;
-        internal Vector3 Max => transform.position + center + size / 2;
+        internal Vector3 Min => transform.position - size / 2;
+        internal Vector3 Max => transform.position + size / 2;
     }
 
     public struct Ray
@@ -92,9 +89,9 @@ namespace UnityEngine
                 if (!(c is Rigidbody body) || !body || !body.gameObject.activeInHierarchy || body.isKinematic) continue;
                 var constant = body.GetComponent<ConstantForce>();
                 var force = body.force + (constant && constant.enabled ? constant.force : Vector3.zero);
-                body.velocity += (force / body.mass + (body.useGravity ? gravity : Vector3.zero)) * dt;
+                body.velocity += (force + gravity) * dt;
                 body.transform.position += body.velocity * dt;
-                body.angularVelocity += body.torque / body.mass * dt;
+                body.angularVelocity += body.torque * dt;
                 body.force = body.torque = Vector3.zero;
             }
             var boxes = Boxes();

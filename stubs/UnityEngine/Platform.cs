@@ -64,7 +64,7 @@ namespace UnityEngine
     // Orthographic, looking along +z.
     public sealed class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
+        internal float orthographicSize = 5f;
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault();
 
@@ -147,7 +147,7 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteAll() => values.Clear();
+        internal static void DeleteAll() => values.Clear();
         public static int GetInt(string key) => values.TryGetValue(key, out var v) && v is int i ? i : 0;
         public static float GetFloat(string key) => values.TryGetValue(key, out var v) && v is float f ? f : 0f;
         public static string GetString(string key) => values.TryGetValue(key, out var v) && v is string s ? s : "";
