@@ -73,9 +73,8 @@ public class GameLogicArcade : MonoBehaviour {
 		recordKey = "Slicer_" + gameTypes.ToString() + "ModeRecord";
 
 		if(PlayerPrefs.HasKey(recordKey)) {
-			// The best score is read from the first leaderboard slot, while recordKey is only
-			// checked for existence, so the two keys must stay in step.
-			currentRecord = PlayerPrefs.GetInt("1HScore" + gameTypes.ToString());
+			// The best score is saved under recordKey at game over, named or not.
+			currentRecord = PlayerPrefs.GetInt(recordKey);
 		}
 
 		if(additionalText) {
@@ -226,6 +225,11 @@ public class GameLogicArcade : MonoBehaviour {
 			if(knife.enabled) {
 				generator.enabled = false;
 				SoundManagerScript.instance.PlaySound(gameOverSound);
+
+				// A burst still running ends with the game.
+				if(Time.timeScale == 2.0f) {
+					Time.timeScale = 1.0f;
+				}
 
 				if(recordBeaten) {
 					PlayerPrefs.SetInt(recordKey, score);

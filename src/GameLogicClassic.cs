@@ -76,9 +76,8 @@ public class GameLogicClassic : MonoBehaviour {
 		recordKey = "Slicer_" + gameTypes.ToString() + "ModeRecord";
 
 		if(PlayerPrefs.HasKey(recordKey)) {
-			// The best score is read from the first leaderboard slot, while recordKey is only
-			// checked for existence.
-			currentRecord = PlayerPrefs.GetInt("1HScore" + gameTypes.ToString());
+			// The best score is saved under recordKey at game over, named or not.
+			currentRecord = PlayerPrefs.GetInt(recordKey);
 		}
 
 		if(additionalText) {
@@ -224,6 +223,12 @@ public class GameLogicClassic : MonoBehaviour {
 				comboSlicesCounter = 0;
 				generator.enabled = false;
 				SoundManagerScript.instance.PlaySound(gameOverSound);
+
+				// A freeze still running ends with the game.
+				if(Time.timeScale > 0.0f && Time.timeScale < 1.0f) {
+					frozenOverlay.SetActive(false);
+					Time.timeScale = 1.0f;
+				}
 
 				if(recordBeaten) {
 					PlayerPrefs.SetInt(recordKey, score);

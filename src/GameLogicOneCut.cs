@@ -59,7 +59,7 @@ public class GameLogicOneCut : MonoBehaviour {
 		recordKey = "Slicer_" + gameType.ToString() + "ModeRecord";
 
 		if(PlayerPrefs.HasKey(recordKey)) {
-			currentRecord = PlayerPrefs.GetFloat("1HScore" + gameType.ToString());
+			currentRecord = PlayerPrefs.GetFloat(recordKey);
 		}
 
 		if(additionalText) {

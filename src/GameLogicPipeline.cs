@@ -74,13 +74,12 @@ public class GameLogicPipeline : MonoBehaviour {
         countDownTime = Time.time + countDownDelay;
         oldCountDownTime = Time.time;
 
-        // Only the existence of this key is checked; the record value itself is read from
-        // leaderboard slot 1 for this mode.
+        // The best score is saved under this key at game over, named or not.
         recordKey = "Slicer_" + gameType.ToString() + "ModeRecord";
 
         if (PlayerPrefs.HasKey(recordKey))
         {
-            currentRecord = PlayerPrefs.GetInt("1HScore" + gameType.ToString());
+            currentRecord = PlayerPrefs.GetInt(recordKey);
         }
 
         if (additionalText)
@@ -261,7 +260,7 @@ public class GameLogicPipeline : MonoBehaviour {
                     generatorPipeline.enabled = false;
                     if (recordBeaten)
                     {
-                        // Saves under recordKey, the key whose existence Start checks.
+                        // Saves under recordKey, which Start reads back.
                         PlayerPrefs.SetInt(recordKey, score);
                     }
 

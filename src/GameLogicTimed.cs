@@ -90,13 +90,12 @@ public class GameLogicTimed : MonoBehaviour {
         countdownTime = Time.time + countdownDelay;
         oldCountDownTime = Time.time;
 
-        // Only the presence of this key is tested; the record itself comes from leaderboard slot
-        // 1.
+        // The best score is saved under this key at game over, named or not.
         recordKey = "Slicer_" + gameTypes.ToString() + "ModeRecord";
 
         if (PlayerPrefs.HasKey(recordKey))
         {
-            currentRecord = PlayerPrefs.GetInt("1HScore" + gameTypes.ToString());
+            currentRecord = PlayerPrefs.GetInt(recordKey);
         }
 
         if (additionalText)
@@ -233,12 +232,12 @@ public class GameLogicTimed : MonoBehaviour {
                                 //
                                 else if (objectTypes[i].cost < 0)
                                 {
-                                    // A negative cost marks a penalty item; the text shows its
-                                    // cost, but the timer always loses a fixed 5 seconds.
+                                    // A negative cost marks a penalty item; the timer loses its
+                                    // cost in seconds, as the text shows.
                                     additionalText.gameObject.SetActive(true);
                                     additionalText.text = objectTypes[i].cost.ToString() + "s";
                                     Invoke("DisableText", 1);
-                                    currentTimer = currentTimer - 5;
+                                    currentTimer = currentTimer + objectTypes[i].cost;
                                     comboSlicesCounter = 0;
                                 }
                             }
@@ -306,6 +305,12 @@ public class GameLogicTimed : MonoBehaviour {
                     comboSlicesCounter = 0;
                     generator.enabled = false;
                     SoundManagerScript.instance.PlaySound(gameOverSound);
+                    // A freeze still running ends with the game.
+                    if (Time.timeScale > 0 && Time.timeScale < 1)
+                    {
+                        frozenOverlay.SetActive(false);
+                        Time.timeScale = 1;
+                    }
                     if (recordBeaten) {
                         PlayerPrefs.SetInt (recordKey, score);
                     }

@@ -49,7 +49,7 @@ public class Generator : MonoBehaviour {
                     generationTime = Time.time + Random.Range(generationTimeRange.x, generationTimeRange.y);
                 }
             }
-            else {
+            else if (newObject) {
                 if (newObject.gameObject.name == "object_freeze" || newObject.gameObject.name == "bomb") {
                     poolManager.PoolObject(newObject, false);
                 }

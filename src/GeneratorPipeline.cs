@@ -41,14 +41,15 @@ public class GeneratorPipeline : MonoBehaviour
         if (comboToSlice.Count > 0 && generationTime < Time.time)
         {
             // The integer Random.Range excludes its upper bound, so a burst has 3 or 4 items. Only
-            // the even slots read the sequence, so every burst uses exactly two names.
+            // the even slots read the sequence, so every burst uses two names, or one when only one
+            // is left.
             int count = Random.Range(3, 5);
             // Each burst reads entries 0 and 1. The sequence moves on only when UpdateComboToSlice
             // removes its head.
             counter = 0;
             for (int i = 0; i < count; i++)
             {
-                if (i % 2 == 0)
+                if (i % 2 == 0 && counter < comboToSlice.Count)
                 {
                     newObject = poolManager.GetObjectByName(comboToSlice[counter]);
                     counter++;

@@ -15,14 +15,13 @@ public class IconMovement : MonoBehaviour {
     // Use this for initialization
     void Start () {
         objectSize = GetComponent<RectTransform>().rect.width;
-        // Recomputed every frame from that frame's deltaTime, while the move itself is applied in
-        // FixedUpdate.
-        movement = Vector3.left * speed * Time.deltaTime;
+        // One physics step's move, as it is applied in FixedUpdate.
+        movement = Vector3.left * speed * Time.fixedDeltaTime;
     }
 	
 	// Update is called once per frame
 	void Update () {
-        movement = Vector3.left * speed * Time.deltaTime;
+        movement = Vector3.left * speed * Time.fixedDeltaTime;
     }
 
     private void FixedUpdate()

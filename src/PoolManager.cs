@@ -85,12 +85,16 @@ public class PoolManager : MonoBehaviour
                 }
                 for (int j = 0; j < PreloadObjects.Length; j++)    //For all preloaded objects
                 {
-                    // Matched against the prefab name, while pooled objects carry customName. If
-                    // the two differ, no replacement is made and the pool shrinks by one.
-                    if (PreloadObjects[j].objectPrefab.name == objectName)  //Find it on the Preset and Because an object has been taken out of the Pool
+                    // Matched against customName, the name pooled objects carry.
+                    if (PreloadObjects[j].customName == objectName)  //Find it on the Preset and Because an object has been taken out of the Pool
                     {
                         GameObject preloadObject = Instantiate(PreloadObjects[j].objectPrefab);  //Create a new copy to maintain the Pool Size
                         preloadObject.name = PreloadObjects[j].customName;     //and assign the correct name.
+                        if (PreloadObjects[j].addAutoPoolScript)               //as on preloading
+                        {
+                            preloadObject.AddComponent(typeof(PooledObject));
+                            preloadObject.GetComponent<PooledObject>().parentPool = this;
+                        }
                         PoolObject(preloadObject, false); //Add the new copy to the pool
                     }
                 }
@@ -122,10 +126,15 @@ public class PoolManager : MonoBehaviour
                 }
                 for (int j = 0; j < PreloadObjects.Length; j++)    //For all preloaded objects
                 {
-                    if (PreloadObjects[j].objectPrefab.name == obj.name)  //Find it on the Preset and Because an object has been taken out of the Pool
+                    if (PreloadObjects[j].customName == obj.name)  //Find it on the Preset and Because an object has been taken out of the Pool
                     {
                         GameObject preloadObject = Instantiate(PreloadObjects[j].objectPrefab);  //Create a new copy to maintain the Pool Size
                         preloadObject.name = PreloadObjects[j].customName;     //and assign the correct name.
+                        if (PreloadObjects[j].addAutoPoolScript)               //as on preloading
+                        {
+                            preloadObject.AddComponent(typeof(PooledObject));
+                            preloadObject.GetComponent<PooledObject>().parentPool = this;
+                        }
                         PoolObject(preloadObject, false); //Add the new copy to the pool
                     }
                 }

@@ -147,5 +147,11 @@ public class ModeTests
         Assert.InRange(Moved(), 74, 76);
         game.Run("wait 5");
         Assert.InRange(Moved(), 29, 31);
+
+        // The sequence down to its last name.
+        sequence.RemoveRange(1, sequence.Count - 1);
+        game.Run("wait 4.1");
+        Assert.Contains(game.Objects(), o => o.name == head);
+        Assert.Empty(game.Errors);
     }
 }

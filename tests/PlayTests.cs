@@ -94,6 +94,8 @@ public class PlayTests
         var screen = game.Screen();
         Assert.Contains("button Restart", screen);
         Assert.DoesNotContain(screen, l => l.StartsWith("input"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("image FrozenOverlay: none", screen);
         game.Run("key Escape", "wait 0.02");
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }
@@ -121,6 +123,7 @@ public class PlayTests
             PlayerPrefs.SetInt(rank + "HScoreArcade", 22 - 2 * rank);
             PlayerPrefs.SetString(rank + "HScoreNameArcade", "P" + rank);
         }
+        PlayerPrefs.SetInt("Slicer_ArcadeModeRecord", 20);
         game.StartMode("Arcade");
         game.Run("wait 3.1");
         Object.FindObjectsOfType<Generator>()[0].enabled = false;
@@ -141,17 +144,22 @@ public class PlayTests
     public void TimeAttackPenaltiesTakeFiveSecondsAndTheTimerEndsTheGame()
     {
         using var game = Quiet("TimeAttack");
+        game.Slice(game.Throw("slice_object_2"));
         var bomb = game.Throw("bomb");
         int before = int.Parse(game.Text("Timer"));
         game.Slice(bomb);
         Assert.Equal("-5s", game.Text("Message"));
         int after = int.Parse(game.Text("Timer"));
         Assert.InRange(before - after, 5, 6);
-        Assert.Equal("0", game.Text("Score"));
+        Assert.Equal("2", game.Text("Score"));
         game.Run("wait " + (after - 0.5));
         Assert.DoesNotContain("button Restart", game.Screen());
         Assert.Contains("sound: gameover", game.Run("wait 2.5"));
         Assert.Contains("button Restart", game.Screen());
+
+        // The record was beaten but no name was entered.
+        game.Run("click Restart", "wait 0.02");
+        Assert.Equal("2", game.Text("Record"));
     }
 
     [Fact]
@@ -181,8 +189,12 @@ public class PlayTests
         game.Slice(game.Throw("object_freeze"));
         Assert.Equal("0", game.Text("Message"));
         Assert.Equal(1f, Time.timeScale);
-        game.Run("wait 60");
+        for (int i = 0; i < 600 && game.Text("Timer") != "3"; i++) game.Run("wait 0.1");
+        game.Slice(game.Throw("slice_object_1"));
+        Assert.Equal(2f, Time.timeScale);
+        game.Run("wait 3");
         Assert.Contains("button Restart", game.Screen());
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

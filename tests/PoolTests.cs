@@ -30,6 +30,17 @@ public class PoolTests
         Assert.False(byName.activeSelf);
         Assert.Contains(byName, pool.Pool);
         Assert.Equal(25, pool.Pool.Count);
+        // Replacements can return themselves to the pool too.
+        Assert.All(pool.Pool, o => Assert.Same(pool, o.GetComponent<PooledObject>().parentPool));
+
+        // A custom name: taking the object by it, or by index, still leaves a copy of that name.
+        var custom = new GameObject("CustomPool", typeof(PoolManager)).GetComponent<PoolManager>();
+        custom.PreloadObjects = new[] { new PoolManager.PoolingObjects { customName = "red", objectPrefab = pool.PreloadObjects[0].objectPrefab } };
+        game.Run("wait 0.02");
+        Assert.Equal("red", custom.GetObjectByName("red").name);
+        Assert.Equal("red", Assert.Single(custom.Pool).name);
+        Assert.Equal("red", custom.GetObjectByID(0).name);
+        Assert.Equal("red", Assert.Single(custom.Pool).name);
     }
 
     [Fact]

@@ -14,6 +14,7 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.time;
         public static float deltaTime { get; internal set; }
+        public static float fixedDeltaTime => (float)Engine.FixedStep;
         public static float timeScale { get; set; } = 1f;
     }
 
