@@ -60,7 +60,7 @@ public class GameLogicClassic : MonoBehaviour {
 	private bool        recordBeaten;
 	private bool        isShown;
 	private bool		isComboStarted;
-	private bool        matchNotFound;
+	private bool        matchFound;
 	private bool		scoreCounted;
 	private bool 		isGameOverShown;
 	private GameObject 	temp;
@@ -130,9 +130,8 @@ public class GameLogicClassic : MonoBehaviour {
 					if (sceneObjectName == objectTypes[i].name && !temp.GetComponent<SlicedObject>().processed) {
 						// ...then mark the object as processed
 						temp.GetComponent<SlicedObject>().processed = true;
-						// Despite its name this is set when a slice matched, and suppresses the
-						// swoosh for that stroke.
-						matchNotFound = true;
+						// Set when a slice matched; it suppresses the swoosh for that stroke.
+						matchFound = true;
 
 						// Positive point count
 						if(objectTypes[i].cost > 0 && !scoreCounted) {
@@ -197,11 +196,11 @@ public class GameLogicClassic : MonoBehaviour {
 					}
 				}
 			} else if (!temp && Input.GetMouseButtonUp(0))  {
-				if(!matchNotFound) {
+				if(!matchFound) {
 					SoundManagerScript.instance.PlaySound(swoshSound);	
 				}
 
-				matchNotFound = false;
+				matchFound = false;
 				comboSlicesCounter = 0;
 			}
 

@@ -57,7 +57,7 @@ public class GameLogicPipeline : MonoBehaviour {
     private string recordKey;
     private bool recordBeaten;
     private Knife knife;
-    private int isGameOver;
+    private int piledIcons;
     private bool isShown;
     private bool scoreCounted;
     private bool matchFound;
@@ -143,8 +143,8 @@ public class GameLogicPipeline : MonoBehaviour {
                 comboToSlice = generatorPipeline.GetComboToSlice();
                 // Counts strip icons that have stopped moving; more than 9 stopped icons ends the
                 // round.
-                isGameOver = generateIcons.GetChilds ();
-                if (isGameOver > 9) {
+                piledIcons = generateIcons.GetChilds ();
+                if (piledIcons > 9) {
                     gameOver = true;
                     generateIcons.enabled = false;
                     generateIcons.SetIsEnabled (false);

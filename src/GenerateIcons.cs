@@ -92,15 +92,15 @@ public class GenerateIcons : MonoBehaviour {
     /// the round above 9.
     /// </summary>
     public int GetChilds() {
-        int correct = 0;
+        int piled = 0;
         for (int i = 1; i < this.transform.childCount; i++) {
             bool moving = this.transform.GetChild(i).gameObject.GetComponent<IconMovement>().isMoving;
             if (!moving)
             {
-                correct++;
+                piled++;
             }
         }
-        return correct;
+        return piled;
     }
 
     /// <summary>
