@@ -192,7 +192,7 @@ public class GameLogicPipeline : MonoBehaviour {
                                         comboTimer = Time.time + comboTresholdTime;
                                     }
 
-                                    if ((comboTimer) > Time.time)
+                                    if (comboTimer > Time.time)
                                     {
                                         comboSlicesCounter++;
                                     }

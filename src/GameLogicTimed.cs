@@ -198,7 +198,7 @@ public class GameLogicTimed : MonoBehaviour {
 
                                 if (isComboStarted)
                                 {
-                                    if ((comboTimer) > Time.time)
+                                    if (comboTimer > Time.time)
                                     {
                                         comboSlicesCounter++;
                                     }

@@ -146,7 +146,7 @@ public class GenerateIcons : MonoBehaviour {
                             break;
                         }
                     }
-                    iconMovement = newObjectTmp.gameObject.GetComponent<IconMovement>();
+                    iconMovement = newObjectTmp.GetComponent<IconMovement>();
                     iconMovement.enabled = true;
 					newObject = newObjectTmp;
 					childPosition = newObjectTmp.transform.position;

@@ -50,7 +50,7 @@ public class Generator : MonoBehaviour {
                 }
             }
             else if (newObject) {
-                if (newObject.gameObject.name == "object_freeze" || newObject.gameObject.name == "bomb") {
+                if (newObject.name == "object_freeze" || newObject.name == "bomb") {
                     poolManager.PoolObject(newObject, false);
                 }
                 else {

@@ -21,7 +21,7 @@ public class GeneratorOneCut : MonoBehaviour {
     private string[] comboToSlice = new string[5];
 
     private float[] rndNumbers = { -1.2f, -1.0f, -0.8f, -0.6f, -0.4f, -0.2f, 0f, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f, 1.2f };
-    System.Collections.Generic.List<float> usedNumbers = new System.Collections.Generic.List<float>();
+    System.Collections.Generic.List<int> usedNumbers = new System.Collections.Generic.List<int>();
 
     void Start () {
         if (!poolManager)
@@ -70,7 +70,7 @@ public class GeneratorOneCut : MonoBehaviour {
                             candyName[stageLevel] = newObject.name;
 
                             // Picked objects are used only for their names and then destroyed.
-                            Destroy(newObject.gameObject);
+                            Destroy(newObject);
                         }
 
                         else if (stageLevel == 5)
@@ -83,7 +83,7 @@ public class GeneratorOneCut : MonoBehaviour {
                                 candyName[i] = newObject.name;
                             }
 
-                            Destroy(newObject.gameObject);
+                            Destroy(newObject);
                         }
                         else if (stageLevel < 4)
                         {
@@ -98,7 +98,7 @@ public class GeneratorOneCut : MonoBehaviour {
                                 newObject = poolManager.GetObjectByID(UnityEngine.Random.Range(0, poolManager.Pool.Count));
                                 newObject.SetActive(false);
                                 candyName[i] = newObject.name;
-                                Destroy(newObject.gameObject);
+                                Destroy(newObject);
                             }
                         }
 
@@ -138,7 +138,7 @@ public class GeneratorOneCut : MonoBehaviour {
                         newObject.transform.position = this.transform.position;
 
                         // Offsets are unique within a throw, so at most 13 objects fit;
-                        // usedNumbers holds floats, and the int index is widened to compare.
+                        // usedNumbers holds the indexes already taken.
                         int rnd = UnityEngine.Random.Range(0, rndNumbers.Length);
                         while (usedNumbers.Contains(rnd)){
                             rnd = UnityEngine.Random.Range(0, rndNumbers.Length);

@@ -100,8 +100,7 @@ public class GeneratorPipeline : MonoBehaviour
     {
         for (int i = 0; i < 500; i++)
         {
-            int index = Random.Range(0, poolManager.Pool.Count);
-            newObject = poolManager.GetObjectByID((index));
+            newObject = poolManager.GetObjectByID(Random.Range(0, poolManager.Pool.Count));
             comboToSlice.Add(newObject.name);
             poolManager.PoolObject(newObject, false);
         }

@@ -311,7 +311,7 @@ public class UI_InGameScript : MonoBehaviour
         switch (gameMode)
         {
             case 1:
-                lifesUI.gameObject.SetActive(true);
+                lifesUI.SetActive(true);
                 break;
             case 2:
                 timerText.gameObject.SetActive(true);

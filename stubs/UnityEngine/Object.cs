@@ -49,7 +49,6 @@ namespace UnityEngine
         internal bool active = true;
 
         public Transform transform { get; internal set; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
