@@ -302,21 +302,18 @@ public class GameLogicClassic : MonoBehaviour {
 		string scoreName = uiscript.GetInputText();
 		uiscript.EnableInput(false);
 
-		// 2.
 		int tempScore;
 		string tempName;
 		// Insertion walks slots 1 to 10 carrying the displaced entry down; whatever falls out of
 		// slot 10 is dropped.
 		for(int j = 1; j < 11; j++) {
 			if(PlayerPrefs.HasKey(j + "HScore" + gameTypes.ToString())) {
-				// 3.
 				if(PlayerPrefs.GetInt(j + "HScore" + gameTypes.ToString()) < scorePlayer) {
 					tempScore = PlayerPrefs.GetInt(j + "HScore" + gameTypes.ToString());
 					tempName = PlayerPrefs.GetString(j + "HScoreName" + gameTypes.ToString());
 					PlayerPrefs.SetInt(j + "HScore" + gameTypes.ToString(), scorePlayer);
 					PlayerPrefs.SetString(j + "HScoreName" + gameTypes.ToString(), scoreName);
 
-					// 4.
 					scorePlayer = tempScore;
 					scoreName = tempName;
 				}
