@@ -111,7 +111,7 @@ public class GameLogicArcade : MonoBehaviour {
 			if(Time.timeScale == 2.0f) {
 				// Waiting some time to reset time back to normal
 				if(burstDownTime < Time.time) {
-					generator.SetGenerationTime(1);
+					generator.SetGenerationSpeed(1);
 					Time.timeScale = 1.0f;
 				}
 			}
@@ -156,7 +156,7 @@ public class GameLogicArcade : MonoBehaviour {
 							// objectTypes or the scene silently removes it.
 							if (sceneObjectName == "slice_object_1") {
 								burstDownTime = Time.time + burstTime;
-								generator.SetGenerationTime(2);
+								generator.SetGenerationSpeed(2);
 								Time.timeScale = 2.0f;
 							}
 						} 

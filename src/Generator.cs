@@ -69,7 +69,7 @@ public class Generator : MonoBehaviour {
         return poolManager.Pool.Count;
     }
 
-    public void SetGenerationTime(int speed) {
+    public void SetGenerationSpeed(int speed) {
         this.generationSpeed = speed;
     }
 }
