@@ -24,9 +24,12 @@ public class ModeTests
     public void CutCorrectShowsTheComboAndACorrectStrokeMovesToTheNextLevel()
     {
         using var game = new Game();
+        // A record saved under the mode's key at an earlier game over, with no name on the board.
+        PlayerPrefs.SetFloat("Slicer_OneCutModeRecord", 3.5f);
         game.StartMode("CutCorrect");
         game.Run("wait 4.2");
         Assert.Equal("STAGE 1.1", game.Text("Score"));
+        Assert.Equal("STAGE 3.5", game.Text("Record"));
         var combo = Icons(game);
         Assert.Single(combo);
 
