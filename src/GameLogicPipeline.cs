@@ -325,23 +325,23 @@ public class GameLogicPipeline : MonoBehaviour {
     /// </summary>
     public void AddScore()
     {
-        int extraScore = this.score;
-        string extraScoreName = uiscript.GetInputText();
+        int scorePlayer = this.score;
+        string scoreName = uiscript.GetInputText();
         uiscript.EnableInput(false);
         for (int i = 1; i < 11; i++)
         {
             // Score and name live under keys like "3HScorePipeline" and "3HScoreNamePipeline".
             if (PlayerPrefs.HasKey(i.ToString() + "HScore" + gameType.ToString()))
             {
-                if (PlayerPrefs.GetInt(i.ToString() + "HScore" + gameType.ToString()) < extraScore)
+                if (PlayerPrefs.GetInt(i.ToString() + "HScore" + gameType.ToString()) < scorePlayer)
                 {
-                    int tmpInt = PlayerPrefs.GetInt(i.ToString() + "HScore" + gameType.ToString());
-                    string tmpString = PlayerPrefs.GetString(i.ToString() + "HScoreName" + gameType.ToString());
+                    int tempScore = PlayerPrefs.GetInt(i.ToString() + "HScore" + gameType.ToString());
+                    string tempName = PlayerPrefs.GetString(i.ToString() + "HScoreName" + gameType.ToString());
 
-                    PlayerPrefs.SetInt(i.ToString() + "HScore" + gameType.ToString(), extraScore);
-                    PlayerPrefs.SetString(i.ToString() + "HScoreName" + gameType.ToString(), extraScoreName);
-                    extraScore = tmpInt;
-                    extraScoreName = tmpString;
+                    PlayerPrefs.SetInt(i.ToString() + "HScore" + gameType.ToString(), scorePlayer);
+                    PlayerPrefs.SetString(i.ToString() + "HScoreName" + gameType.ToString(), scoreName);
+                    scorePlayer = tempScore;
+                    scoreName = tempName;
 
                 }
             }
@@ -349,10 +349,10 @@ public class GameLogicPipeline : MonoBehaviour {
             {
                 // The first empty slot takes the carried entry; after that a score of 0 is
                 // carried, which never beats a stored score.
-                PlayerPrefs.SetInt(i.ToString() + "HScore" + gameType.ToString(), extraScore);
-                PlayerPrefs.SetString(i.ToString() + "HScoreName" + gameType.ToString(), extraScoreName);
-                extraScore = 0;
-                extraScoreName = string.Empty;
+                PlayerPrefs.SetInt(i.ToString() + "HScore" + gameType.ToString(), scorePlayer);
+                PlayerPrefs.SetString(i.ToString() + "HScoreName" + gameType.ToString(), scoreName);
+                scorePlayer = 0;
+                scoreName = string.Empty;
             }
         }
 

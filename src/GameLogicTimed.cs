@@ -372,22 +372,22 @@ public class GameLogicTimed : MonoBehaviour {
     //
     public void AddScore()
     {
-        int extraScore = this.score;
-        string extraScoreName = uiscript.GetInputText();
+        int scorePlayer = this.score;
+        string scoreName = uiscript.GetInputText();
         uiscript.EnableInput(false);
         for (int i = 1; i < 11; i++)
         {
             if (PlayerPrefs.HasKey(i.ToString() + "HScore" + gameTypes.ToString()))
             {
-                if (PlayerPrefs.GetInt(i.ToString() + "HScore" + gameTypes.ToString()) < extraScore)
+                if (PlayerPrefs.GetInt(i.ToString() + "HScore" + gameTypes.ToString()) < scorePlayer)
                 {
-                    int tmpInt = PlayerPrefs.GetInt(i.ToString() + "HScore" + gameTypes.ToString());
-                    string tmpString = PlayerPrefs.GetString(i.ToString() + "HScoreName" + gameTypes.ToString());
+                    int tempScore = PlayerPrefs.GetInt(i.ToString() + "HScore" + gameTypes.ToString());
+                    string tempName = PlayerPrefs.GetString(i.ToString() + "HScoreName" + gameTypes.ToString());
 
-                    PlayerPrefs.SetInt(i.ToString() + "HScore" + gameTypes.ToString(), extraScore);
-                    PlayerPrefs.SetString(i.ToString() + "HScoreName" + gameTypes.ToString(), extraScoreName);
-                    extraScore = tmpInt;
-                    extraScoreName = tmpString;
+                    PlayerPrefs.SetInt(i.ToString() + "HScore" + gameTypes.ToString(), scorePlayer);
+                    PlayerPrefs.SetString(i.ToString() + "HScoreName" + gameTypes.ToString(), scoreName);
+                    scorePlayer = tempScore;
+                    scoreName = tempName;
 
                 }
             }
@@ -395,10 +395,10 @@ public class GameLogicTimed : MonoBehaviour {
             {
                 // An empty slot takes the carried entry; a carried score of 0 then never replaces
                 // a stored one.
-                PlayerPrefs.SetInt(i.ToString() + "HScore" + gameTypes.ToString(), extraScore);
-                PlayerPrefs.SetString(i.ToString() + "HScoreName" + gameTypes.ToString(), extraScoreName);
-                extraScore = 0;
-                extraScoreName = string.Empty;
+                PlayerPrefs.SetInt(i.ToString() + "HScore" + gameTypes.ToString(), scorePlayer);
+                PlayerPrefs.SetString(i.ToString() + "HScoreName" + gameTypes.ToString(), scoreName);
+                scorePlayer = 0;
+                scoreName = string.Empty;
             }
         }
 
