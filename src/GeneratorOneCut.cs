@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -21,7 +22,7 @@ public class GeneratorOneCut : MonoBehaviour {
     private string[] comboToSlice = new string[5];
 
     private float[] rndNumbers = { -1.2f, -1.0f, -0.8f, -0.6f, -0.4f, -0.2f, 0f, 0.2f, 0.4f, 0.6f, 0.8f, 1.0f, 1.2f };
-    System.Collections.Generic.List<int> usedNumbers = new System.Collections.Generic.List<int>();
+    List<int> usedNumbers = new List<int>();
 
     void Start () {
         if (!poolManager)
@@ -46,7 +47,7 @@ public class GeneratorOneCut : MonoBehaviour {
                         // 5 repeats one name five times.
                         if (stageLevel == 4)
                         {
-                            newObject = poolManager.GetObjectByID(UnityEngine.Random.Range(0, poolManager.Pool.Count));
+                            newObject = poolManager.GetObjectByID(Random.Range(0, poolManager.Pool.Count));
                             newObject.SetActive(false);
 
                             for (int i = 0; i < stageLevel / 2; i++)
@@ -55,7 +56,7 @@ public class GeneratorOneCut : MonoBehaviour {
                                 candyName[i] = newObject.name;
                             }
 
-                            newObject = poolManager.GetObjectByID(UnityEngine.Random.Range(0, poolManager.Pool.Count));
+                            newObject = poolManager.GetObjectByID(Random.Range(0, poolManager.Pool.Count));
                             newObject.SetActive(false);
 
                             for (int i = stageLevel/2; i < stageLevel; i++)
@@ -64,7 +65,7 @@ public class GeneratorOneCut : MonoBehaviour {
                                 candyName[i] = newObject.name;
                             }
 
-                            newObject = poolManager.GetObjectByID(UnityEngine.Random.Range(0, poolManager.Pool.Count));
+                            newObject = poolManager.GetObjectByID(Random.Range(0, poolManager.Pool.Count));
                             newObject.SetActive(false);
 
                             candyName[stageLevel] = newObject.name;
@@ -75,7 +76,7 @@ public class GeneratorOneCut : MonoBehaviour {
 
                         else if (stageLevel == 5)
                         {
-                            newObject = poolManager.GetObjectByID(UnityEngine.Random.Range(0, poolManager.Pool.Count));
+                            newObject = poolManager.GetObjectByID(Random.Range(0, poolManager.Pool.Count));
                             newObject.SetActive(false);
                             for (int i = 0; i < stageLevel; i++)
                             {
@@ -95,7 +96,7 @@ public class GeneratorOneCut : MonoBehaviour {
                             for (int i = 0; i <= stageLevel; i++)
                             {
 
-                                newObject = poolManager.GetObjectByID(UnityEngine.Random.Range(0, poolManager.Pool.Count));
+                                newObject = poolManager.GetObjectByID(Random.Range(0, poolManager.Pool.Count));
                                 newObject.SetActive(false);
                                 candyName[i] = newObject.name;
                                 Destroy(newObject);
@@ -139,13 +140,13 @@ public class GeneratorOneCut : MonoBehaviour {
 
                         // Offsets are unique within a throw, so at most 13 objects fit;
                         // usedNumbers holds the indexes already taken.
-                        int rnd = UnityEngine.Random.Range(0, rndNumbers.Length);
+                        int rnd = Random.Range(0, rndNumbers.Length);
                         while (usedNumbers.Contains(rnd)){
-                            rnd = UnityEngine.Random.Range(0, rndNumbers.Length);
+                            rnd = Random.Range(0, rndNumbers.Length);
                         }
                         usedNumbers.Add(rnd);
                         newObject.transform.position = new Vector3(newObject.transform.position.x + rndNumbers[rnd], newObject.transform.position.y, 0);
-                        newObject.GetComponent<Rigidbody>().AddTorque(initialTorque * UnityEngine.Random.Range(generationTorqueRange.x, generationTorqueRange.y));
+                        newObject.GetComponent<Rigidbody>().AddTorque(initialTorque * Random.Range(generationTorqueRange.x, generationTorqueRange.y));
                     }
                 }
 

@@ -30,7 +30,7 @@ public class IconMovement : MonoBehaviour {
         prevObjectSize = previous.gameObject.GetComponent<RectTransform>().rect.width;
         // Moves while the centres are further apart than half of both widths. For example, widths
         // 100 and 80 stop it at 90 apart.
-        if (transform.GetComponent<RectTransform>().anchoredPosition.x > previous.transform.GetComponent<RectTransform>().anchoredPosition.x + objectSize / 2 + prevObjectSize / 2)
+        if (transform.GetComponent<RectTransform>().anchoredPosition.x > previous.GetComponent<RectTransform>().anchoredPosition.x + objectSize / 2 + prevObjectSize / 2)
         {
             isMoving = true;
             transform.GetComponent<RectTransform>().anchoredPosition = transform.GetComponent<RectTransform>().anchoredPosition + new Vector2(movement.x, movement.y);

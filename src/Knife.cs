@@ -25,9 +25,7 @@ public class Knife : MonoBehaviour {
         if (Time.timeScale > 0 && Input.touchCount > 0)
         {
             Touch touch = Input.GetTouch(0);
-            TouchPhase phase = touch.phase;
-
-            if (phase == TouchPhase.Moved)
+            if (touch.phase == TouchPhase.Moved)
             {
                 // Only diagonal drags count. A move with zero change on either axis slices
                 // nothing.
