@@ -198,8 +198,8 @@ public class PoolManager : MonoBehaviour
             // Velocities are written only on non-kinematic bodies.
             if (obj.GetComponent<Rigidbody>() && !obj.GetComponent<Rigidbody>().isKinematic)
             {
-                obj.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
-                obj.GetComponent<Rigidbody>().angularVelocity = new Vector3(0, 0, 0);  //reset any physics
+                obj.GetComponent<Rigidbody>().velocity = Vector3.zero;
+                obj.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;  //reset any physics
             }
             return obj;
         }
